@@ -1,0 +1,28 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Toggles the sibling CamSmoothFollow component's enabled flag.
+/// </summary>
+[Serializable]
+public class CameraFollowController : MonoBehaviour
+{
+    public virtual void Start()
+    {
+    }
+
+    public virtual void Update()
+    {
+    }
+
+    /// <summary>
+    /// Looks up CamSmoothFollow on this same GameObject on every call; a missing component makes
+    /// the cast null and the assignment throws.
+    /// </summary>
+    public virtual void enableSmoothFollow() =>((CamSmoothFollow)((Component)this).GetComponent(typeof(CamSmoothFollow))).enabled = true;
+    public virtual void disableSmoothFollow() =>((CamSmoothFollow)((Component)this).GetComponent(typeof(CamSmoothFollow))).enabled = false;
+
+    public virtual void Main()
+    {
+    }
+}

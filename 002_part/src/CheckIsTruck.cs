@@ -1,0 +1,44 @@
+using UnityEngine;
+
+public class CheckIsTruck : MonoBehaviour {
+
+	void Start () {
+	
+	}
+	
+	void Update () {
+	
+	}
+	void  OnTriggerEnter ( Collider other  ){
+		
+		if(other.collider.tag == "TruckBack"){
+			
+			this.gameObject.rigidbody.isKinematic = true;
+			
+			// The great-grandparent goes under the truck back, so the whole load rides along.
+			this.gameObject.transform.parent.parent.parent = other.transform;
+		
+			
+		}
+		if(other.collider.tag == "hurdle")
+		{
+			// isGameComplete set below stops later hurdle hits from ending the game again.
+			if(!GameObject.FindObjectOfType<GameplayScript>().isGameComplete && !GameObject.FindObjectOfType<GameplayScript>().unLoadButtonClick ){
+				print("CheckIsTruck");
+				GameObject.Find("Playerdot").SetActive(false);
+				GameObject.FindObjectOfType<GameplayScript>().isGameComplete = true;
+				LevelComplete();
+			}
+		
+		}
+		
+		
+		
+		
+		
+	}
+	
+	void  LevelComplete (){
+		GameObject.FindObjectOfType<GameplayScript>().GameOver ();
+	}
+}
