@@ -23,10 +23,10 @@ public class CheckIsTruck : MonoBehaviour {
 		if(other.collider.tag == "hurdle")
 		{
 			// isGameComplete set below stops later hurdle hits from ending the game again.
-			if(!GameObject.FindObjectOfType<GameplayScript>().isGameComplete && !GameObject.FindObjectOfType<GameplayScript>().unLoadButtonClick ){
+			if(!GameObject.FindObjectOfType<GamePlayScript>().isGameComplete && !GameObject.FindObjectOfType<GamePlayScript>().unLoadButtonClick ){
 				print("CheckIsTruck");
 				GameObject.Find("Playerdot").SetActive(false);
-				GameObject.FindObjectOfType<GameplayScript>().isGameComplete = true;
+				GameObject.FindObjectOfType<GamePlayScript>().isGameComplete = true;
 				LevelComplete();
 			}
 		
@@ -39,6 +39,6 @@ public class CheckIsTruck : MonoBehaviour {
 	}
 	
 	void  LevelComplete (){
-		GameObject.FindObjectOfType<GameplayScript>().GameOver ();
+		GameObject.FindObjectOfType<GamePlayScript>().GameOver ();
 	}
 }
