@@ -206,6 +206,7 @@ public class CarController : MonoBehaviour {
 	}
 
 	void Update(){
+		SetSteeringVal (steer);
 
 		// The crane base turns at 10 degrees per second while a turn button is held.
 		if (isRotateLeft) {

@@ -192,7 +192,7 @@ public class Rotation : MonoBehaviour {
 	}
 	void OnDrag(Vector2 touch)
 	{		
-		angle2 = GetAngleOfLineBetweenTwoPoints(new Vector2(stx + steeringRect.width / 2, Screen.height - sty - steeringRect.height / 2),p1);
+		angle2 = GetAngleOfLineBetweenTwoPoints(new Vector2(stx + steeringRect.width / 2, Screen.height - sty - steeringRect.height / 2),touch);
         // The clamp happens before the angle is added, so total can pass ±270 by one step until
         // OnGUI clamps it.
         if(total > 270)
@@ -213,15 +213,13 @@ public class Rotation : MonoBehaviour {
 			{
                 
 				total = total + Mathf.Abs(angle22) - Mathf.Abs(angle11);
-				// This writes total straight to steer. The keyboard and return paths divide it by
-				// divider.
-				carScript.steer = total ;
+				carScript.steer = total / carScript.divider;
 			}
 			if(angle11 > 0 && angle22 > 0)
 			{
        
 				total = total + Mathf.Abs(angle11) - Mathf.Abs(angle22);
-				carScript.steer = total;
+				carScript.steer = total / carScript.divider;
 			}
 			if(total >= prevtotal)
 			{
