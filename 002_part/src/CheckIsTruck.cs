@@ -15,7 +15,7 @@ public class CheckIsTruck : MonoBehaviour {
 			
 			this.gameObject.rigidbody.isKinematic = true;
 			
-			// The great-grandparent goes under the truck back, so the whole load rides along.
+			// The grandparent goes under the truck back, so the whole load rides along.
 			this.gameObject.transform.parent.parent.parent = other.transform;
 		
 			
