@@ -159,7 +159,8 @@ public static class Program {
 			Input.mousePosition = Point(w, 2);
 			break;
 		case "touch":
-			Input.touches = new[] { new Touch { phase = Enum.Parse<TouchPhase>(w[1]), position = Point(w, 2) } };
+			Touch touch = new Touch { fingerId = w.Length > 4 ? int.Parse(w[4]) : 0, phase = Enum.Parse<TouchPhase>(w[1]), position = Point(w, 2) };
+			Input.touches = Input.touches.Any(t => t.fingerId == touch.fingerId) ? Input.touches.Select(t => t.fingerId == touch.fingerId ? touch : t).ToArray() : Input.touches.Append(touch).ToArray();
 			break;
 		case "trigger":
 			Find(w[1]).SendMessage("OnTriggerEnter", Find(w[2]).GetComponent<Collider>());

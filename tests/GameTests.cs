@@ -38,8 +38,10 @@ public class GameTests {
 	public void GasDrivesTheWheelsAndTheBrakeHoldsThem () {
 		Do("frames 1", "send Truck gasTrue", "frames 1");
 		Assert.Equal(new[] { 0f, 0f, 9f, 9f }, Wheels(w => w.motorTorque));
+		Do("send Truck gasFalse", "frames 1");
+		Assert.Equal(new[] { 0f, 0f, 0f, 0f }, Wheels(w => w.motorTorque));
 		Get<CarController>("Truck").isFourWheelDrive = true;
-		Do("frames 1");
+		Do("send Truck gasTrue", "frames 1");
 		Assert.Equal(new[] { 9f, 9f, 9f, 9f }, Wheels(w => w.motorTorque));
 		Do("send Truck brakeTrue", "frames 1");
 		Assert.Equal(new[] { 200f, 200f, 200f, 200f }, Wheels(w => w.brakeTorque));
@@ -80,6 +82,13 @@ public class GameTests {
 		Do("touch Ended 148 492", "frames 4");
 		Assert.Equal(0f, Total());
 		Assert.Equal(0f, Get<WheelCollider>("Wheel0").steerAngle);
+		// Finger 1 holds the gas and lifts: the steering finger moves from index 1 to 0, and
+		// finger 1 comes back at index 1. Only the steering finger releases the wheel.
+		Do("touch Began 1000 100 1", "frames 1", "touch Began 248 492", "frames 1", "touch Moved 148 492", "frames 1");
+		Do("touch Ended 1000 100 1", "frames 1", "touch Began 1000 100 1", "frames 1", "touch Ended 1000 100 1", "frames 4");
+		Assert.Equal(-45f, Total());
+		Do("touch Began 1000 100 1", "frames 1", "touch Ended 148 492", "frames 4");
+		Assert.Equal(0f, Total());
 	}
 
 	[Fact]
@@ -111,21 +120,22 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void AnEmptyBucketLowersAgainAndALoadedOneWaitsToBeRaised () {
+	public void AnEmptyBucketLowersOnceAndEachLoweringWaitsToBeRaised () {
 		Animation anim = Get<Animation>("LOD4_Anim");
 		GameObject load = GameObject.Find("BucketLoad");
 		load.SetActive(false);
 		Do("frames 1", "send Truck downButtonCLickDown", "frames 1", "send Truck downButtonCLickUp", "send Truck upButtonCLickDown", "frames 1");
+		Assert.Equal("Take 0011", anim.lastClip);
 		anim.lastClip = null;
 		Do("frames 1", "send Truck upButtonCLickUp");
-		Assert.Equal("Take 0011", anim.lastClip);
-		Assert.Equal(new[] { true, true, true }, Kinematic());
+		Assert.Null(anim.lastClip);
 		load.SetActive(true);
 		Do("send Truck upButtonCLickDown", "frames 1", "send Truck upButtonCLickUp");
-		Assert.Equal(new[] { false, false, false }, Kinematic());
-		anim.lastClip = null;
-		Do("send Truck upButtonCLickDown", "frames 1", "send Truck upButtonCLickUp");
 		Assert.Null(anim.lastClip);
+		Assert.Equal(new[] { true, true, true }, Kinematic());
+		Do("send Truck downButtonCLickDown", "frames 1", "send Truck downButtonCLickUp", "send Truck upButtonCLickDown", "frames 1", "send Truck upButtonCLickUp");
+		Assert.Equal("Take 0011", anim.lastClip);
+		Assert.Equal(new[] { false, false, false }, Kinematic());
 	}
 
 	[Fact]

@@ -107,6 +107,11 @@ public class CarController : MonoBehaviour {
 	{
 		shouldPlay = false;
 		apply_gas=false;
+		// Update stops writing torques once gas is off, so the motor torque is cleared here.
+		GetCollider (0).motorTorque = 0f;
+		GetCollider (1).motorTorque = 0f;
+		GetCollider (2).motorTorque = 0f;
+		GetCollider (3).motorTorque = 0f;
 	}
 	
 	public void brakeTrue()
@@ -237,8 +242,9 @@ public class CarController : MonoBehaviour {
 				isUpAnim = false;
 				isDownAnim = true;
 			} else {
-				// isDownAnim stays false here, so lowering can be tried again.
+				// Nothing drops from an empty bucket. Lowering can be tried again once it is raised.
 				isUpAnim=false;
+				isDownAnim = true;
 			}
 		}
 		if(shouldPlay)
@@ -270,6 +276,8 @@ public class CarController : MonoBehaviour {
 				GetCollider (1).brakeTorque = brake;
 				GetCollider (2).brakeTorque = brake;
 				GetCollider (3).brakeTorque = brake; 
+				GetCollider (0).motorTorque = 0f;
+				GetCollider (1).motorTorque = 0f;
 				GetCollider (2).motorTorque = 0f;
 				GetCollider (3).motorTorque = 0f;   
 			}

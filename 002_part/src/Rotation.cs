@@ -87,6 +87,8 @@ public class Rotation : MonoBehaviour {
                     carScript.steer = total/ carScript.divider;	
 				}
 				else if (Input.GetAxis("Horizontal")==0) {
+					// Once the key is released the wheel returns to centre, unless the mouse holds it.
+					isMouseUp = !Input.GetMouseButton(0);
 				}
 				if(Input.GetMouseButtonDown(0))
 				{
@@ -116,9 +118,9 @@ public class Rotation : MonoBehaviour {
 					if(touch.phase == TouchPhase.Began && isInBounds(touch.position))
 					{
 						OnDown(touch.position);
-						// Only the touch that began on the wheel can release it when it ends or is
-						// cancelled.
-						steeringTouchPoint = i;
+						// Only the finger that began on the wheel can release it when it ends or is
+						// cancelled. Its index shifts as other fingers lift, its fingerId does not.
+						steeringTouchPoint = touch.fingerId;
 					}
 					
 					if(touch.phase == TouchPhase.Moved && isInBounds(touch.position))
@@ -127,14 +129,14 @@ public class Rotation : MonoBehaviour {
 					}
 					else if(touch.phase == TouchPhase.Ended)
 					{
-						if(i == steeringTouchPoint)
+						if(touch.fingerId == steeringTouchPoint)
 						{
 							OnUp();
 						}
 					}
 					else if(touch.phase == TouchPhase.Canceled)
 					{
-						if(i == steeringTouchPoint)
+						if(touch.fingerId == steeringTouchPoint)
 						{
 							OnUp();
 						}
