@@ -103,7 +103,7 @@ namespace UnityEngine {
 		// At a frame's end a touch that ended is gone, and the others stand still until they move.
 		internal static void EndFrame() {
 			wasHeld = mouseHeld;
-			touches = touches.Where(t => t.phase < TouchPhase.Ended).Select(t => new Touch { fingerId = t.fingerId, position = t.position, phase = TouchPhase.Stationary }).ToArray();
+			touches = touches.Where(t => t.phase < TouchPhase.Ended).Select(t => { t.phase = TouchPhase.Stationary; return t; }).ToArray();
 		}
 	}
 
