@@ -68,9 +68,8 @@ public class Rotation : MonoBehaviour {
 			Ray ray;
 			int touchCount = Input.touchCount;
 			ray = hcamera.ScreenPointToRay(Input.mousePosition);
-			// These two RuntimePlatform values are the macOS and Windows editors. On them the
-			// mouse and the Horizontal axis steer.
-			if(Platform == 0 || Platform == 7)
+			// In the macOS and Windows editors the mouse and the Horizontal axis steer.
+			if(Platform == (int)RuntimePlatform.OSXEditor || Platform == (int)RuntimePlatform.WindowsEditor)
 			{
 				if (Input.GetAxis("Horizontal") > 0) 
 				{
@@ -248,7 +247,7 @@ public class Rotation : MonoBehaviour {
 		float xDiff = p2.x - p1.x;
 		float yDiff = p2.y - p1.y;
 		// The result is in degrees, from -180 to 180.
-		return Mathf.Atan2(yDiff, xDiff) * (180 / Mathf.PI);
+		return Mathf.Atan2(yDiff, xDiff) * Mathf.Rad2Deg;
 	}
 	
 	void OnGUI()

@@ -56,7 +56,7 @@ namespace UnityEngine {
 	public struct WheelHit { }
 
 	public static class Mathf {
-		public const float PI = (float)Math.PI;
+		public const float Rad2Deg = (float)(180 / Math.PI);
 		public static float Abs(float f) { return Math.Abs(f); }
 		public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
 	}
