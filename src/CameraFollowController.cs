@@ -19,8 +19,8 @@ public class CameraFollowController : MonoBehaviour
     /// Looks up CamSmoothFollow on this same GameObject on every call; a missing component makes
     /// the cast null and the assignment throws.
     /// </summary>
-    public virtual void enableSmoothFollow() =>((CamSmoothFollow)((Component)this).GetComponent(typeof(CamSmoothFollow))).enabled = true;
-    public virtual void disableSmoothFollow() =>((CamSmoothFollow)((Component)this).GetComponent(typeof(CamSmoothFollow))).enabled = false;
+    public virtual void enableSmoothFollow() => ((CamSmoothFollow)GetComponent(typeof(CamSmoothFollow))).enabled = true;
+    public virtual void disableSmoothFollow() => ((CamSmoothFollow)GetComponent(typeof(CamSmoothFollow))).enabled = false;
 
     public virtual void Main()
     {
