@@ -119,7 +119,7 @@ public class Rotation : MonoBehaviour {
 						OnDown(touch.position);
 						// Only the finger that began on the wheel can release it when it ends or is
 						// cancelled. Its index shifts as other fingers lift, its fingerId does not.
-						steeringTouchPoint = touch.fingerId;
+						steeringFingerId = touch.fingerId;
 					}
 					
 					if(touch.phase == TouchPhase.Moved && isInBounds(touch.position))
@@ -128,14 +128,14 @@ public class Rotation : MonoBehaviour {
 					}
 					else if(touch.phase == TouchPhase.Ended)
 					{
-						if(touch.fingerId == steeringTouchPoint)
+						if(touch.fingerId == steeringFingerId)
 						{
 							OnUp();
 						}
 					}
 					else if(touch.phase == TouchPhase.Canceled)
 					{
-						if(touch.fingerId == steeringTouchPoint)
+						if(touch.fingerId == steeringFingerId)
 						{
 							OnUp();
 						}
@@ -179,7 +179,7 @@ public class Rotation : MonoBehaviour {
 		Vector2 newPos = new Vector2(position.x,Screen.height - position.y);
 		return steeringRect2.Contains(newPos);
 	}
-	int steeringTouchPoint;
+	int steeringFingerId;
 	void OnDown(Vector2 touch)
 	{
 		isMouseUp = false;
